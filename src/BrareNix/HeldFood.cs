@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace BrareNix
+{
+    public class HeldFood : MonoBehaviour
+    {
+        [SerializeField] private ParticleSystem eatParticlePrefab;
+        
+        [ContextMenu("PerformEat")]
+        public void PerformEat()
+        {
+            if (eatParticlePrefab)
+            {
+                var instantiate =
+                    Instantiate(eatParticlePrefab, transform.position, Unity.Mathematics.quaternion.identity);
+                instantiate.Play();
+                // Destroyed once one cycle of the particle system has run.
+                Destroy(instantiate.gameObject, instantiate.main.duration);
+            }
+            // Hides the food but leaves it in the container until the next display change removes
+            // it.
+            gameObject.SetActive(false);
+        }
+    }
+}

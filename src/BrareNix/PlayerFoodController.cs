@@ -1,0 +1,89 @@
+using UnityEngine;
+using UnityEngine.VFX;
+using UnityEngine.VFX.Utility;
+using Utility.Stats;
+using YeetDrinkDown;
+
+namespace BrareNix
+{
+    /// <summary>
+    /// Shows the food a player holds and plays the pickup and eat effects in response to stats
+    /// events.
+    /// </summary>
+    public class PlayerFoodController : MonoBehaviour
+    {
+        private const string DurationPropertyName = "MaxLifetime";
+        
+        [SerializeField] private VisualEffect pickupEffect;
+        [SerializeField] private GameObject heldFoodContainer;
+
+        private BrareNixPlayerController _playerController;
+        private BrareNixPlayerStats _stats;
+        private Utility.Manager.Stats.PlayerConfig _playerConfig;
+        
+        private void Start()
+        {
+            _playerController = GetComponent<BrareNixPlayerController>();
+            _stats = StatsManager.Instance.GetPlayerStats<BrareNixPlayerStats>(_playerController.playerID);
+            // Listeners are added in Start and never removed. Because the stats asset outlives
+            // this object, they stay attached after this object is destroyed.
+            _stats.CurrentHeldFoodChanged.AddListener(OnSpriteChange);
+
+            _playerConfig =
+                Utility.Manager.SingletonMonoBehaviour<Utility.Manager.MetaGameManager>.Instance.GameSettings
+                    .playerConfigs[_playerController.playerID];
+
+            _stats.ScoreChanged.AddListener(PerformEat);
+        }
+
+        private void OnSpriteChange()
+        {
+            // The container may have been hidden by DisableSprite during a round reset.
+            heldFoodContainer.SetActive(true);
+
+            foreach (Transform child in heldFoodContainer.transform)
+            {
+                // Destroy is deferred to the end of the frame, so the old children still exist
+                // while the new one is created.
+                Destroy(child.gameObject);
+            }
+
+            var instantiate = Instantiate(_stats.CurrentHeldFoodDisplay, heldFoodContainer.transform);
+            var flashUp = instantiate.GetComponentInChildren<FlashUp>();
+            if (flashUp)
+            {
+                flashUp.CallColorFlash(_playerConfig.playerColor);
+            }
+
+            instantiate.transform.SetParent(heldFoodContainer.transform);
+            SpawnParticles();
+        }
+
+        public void DisableSprite()
+        {
+            heldFoodContainer.SetActive(false);
+        }
+
+        [ContextMenu("SpawnParticles")]
+        private void SpawnParticles()
+        {
+            var p = Instantiate(pickupEffect, heldFoodContainer.transform);
+            p.Play();
+            // The effect object is removed once the lifetime read from its graph property has
+            // passed.
+            Destroy(p.gameObject, p.GetFloat(DurationPropertyName));
+        }
+
+        [ContextMenu("PerformEat")]
+        void PerformEat()
+        {
+            // Finds the first HeldFood under the container; PerformEat then hides it.
+            var heldFood = heldFoodContainer.GetComponentInChildren<HeldFood>();
+            
+            if (heldFood)
+            {
+                heldFood.PerformEat();
+            }
+        }
+    }
+}
