@@ -47,13 +47,13 @@ namespace BrareNix
         protected override void HandleInteraction(InteractorInfo interactorInfo)
         {
             int playerId = interactorInfo.playerId;
-            BrareNixPlayerStats playerStats = Utility.Stats.StatsManager.Instance
+            BrareNixPlayerStats playerStats = global::Utility.Stats.StatsManager.Instance
                 .GetPlayerStats<BrareNixPlayerStats>(playerId);
             ScoreUI scoreUI = GameObject.FindGameObjectWithTag("Player" + (playerId + 1) + "UI").
                 GetComponentInChildren<ScoreUI>();
 
             // Adds the score that was stored when the food was picked up.
-            Utility.Scoring.ScoreManager.Instance.CurrentMiniGame.AddScore(playerId, playerStats.currentScore);
+            global::Utility.Scoring.ScoreManager.Instance.CurrentMiniGame.AddScore(playerId, playerStats.currentScore);
 
             playerStats.IsSitting = true;
 

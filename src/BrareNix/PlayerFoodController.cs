@@ -19,7 +19,7 @@ namespace BrareNix
 
         private BrareNixPlayerController _playerController;
         private BrareNixPlayerStats _stats;
-        private Utility.Manager.Stats.PlayerConfig _playerConfig;
+        private global::Utility.Manager.Stats.PlayerConfig _playerConfig;
         
         private void Start()
         {
@@ -30,7 +30,7 @@ namespace BrareNix
             _stats.CurrentHeldFoodChanged.AddListener(OnSpriteChange);
 
             _playerConfig =
-                Utility.Manager.SingletonMonoBehaviour<Utility.Manager.MetaGameManager>.Instance.GameSettings
+                global::Utility.Manager.SingletonMonoBehaviour<global::Utility.Manager.MetaGameManager>.Instance.GameSettings
                     .playerConfigs[_playerController.playerID];
 
             _stats.ScoreChanged.AddListener(PerformEat);

@@ -1,0 +1,9 @@
+namespace Utility.Demo.StateMachine
+{
+    public enum GameState
+    {
+        inGame,
+        paused,
+        endOfGame
+    }
+}

@@ -1,0 +1,9 @@
+namespace Utility.Interaction
+{
+    public enum InteractionType
+    {
+        Pickup,
+        Attack,
+        KillOnTouch
+    }
+}
