@@ -37,6 +37,7 @@ public class RandomSpawner : GenericBaseSpawner
 
             // Restores every taken entry, so each call picks from the full lists again.
             ResetLists();
+            onSpawn?.Invoke();
         }
 
         // Runs even when inactive. With spawnOnce set, only the first call spawns.

@@ -52,6 +52,9 @@ namespace BrareNix
             ScoreUI scoreUI = GameObject.FindGameObjectWithTag("Player" + (playerId + 1) + "UI").
                 GetComponentInChildren<ScoreUI>();
 
+            // The floating score starts from this chair.
+            scoreUI.SendPlayerPos(transform.position);
+
             // Adds the score that was stored when the food was picked up.
             global::Utility.Scoring.ScoreManager.Instance.CurrentMiniGame.AddScore(playerId, playerStats.currentScore);
 

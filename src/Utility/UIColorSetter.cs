@@ -11,8 +11,7 @@ namespace Utility
         private void Start()
         {
             _uiBackground = GetComponent<Image>();
-            // Copied once at Start, so later changes to the material's colour do not reach the
-            // background.
+            // Copied at Start; SetPlayerColor copies it again after the material's colour changes.
             SetBackGroundColor();
         }
 
@@ -23,7 +22,7 @@ namespace Utility
 
         public void SetPlayerColor()
         {
-            
+            SetBackGroundColor();
         }
     }
 }

@@ -122,7 +122,7 @@ namespace UnityEngine
             {
                 if (require.Type == typeof(RectTransform) && transform is not RectTransform)
                 {
-                    Components[0] = transform.CopyInto(new RectTransform { gameObject = this });
+                    Components[0] = transform.MoveInto(new RectTransform { gameObject = this });
                 }
                 else if (require.Type != typeof(RectTransform) && GetComponent(require.Type) is null)
                 {
@@ -278,11 +278,22 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        internal Transform CopyInto(Transform target)
+        /// <summary>
+        /// Hands this transform's pose, parent and children to target, which takes its place.
+        /// </summary>
+        internal Transform MoveInto(Transform target)
         {
             target.localPosition = localPosition;
             target.localRotation = localRotation;
             target.localScale = localScale;
+            target._parent = _parent;
+            if (_parent is not null)
+            {
+                _parent.Children[_parent.Children.IndexOf(this)] = target;
+            }
+
+            target.Children.AddRange(Children);
+            Children.ForEach(c => c._parent = target);
             return target;
         }
 
