@@ -52,7 +52,7 @@ namespace Example
                 chairSpawningGroups = new[]
                 {
                     new[] { (-4, 0), (4, 0), (0, 4) },
-                    new[] { (-4, 4), (4, 4), (0, -4) }
+                    new[] { (-4, 0), (4, 4), (-4, 5) }
                 }.Select((layout, n) => new ChairConfig
                 {
                     chair1 = Obj($"Layout{n + 1}Chair1", null, new Vector3(layout[0].Item1, 0, layout[0].Item2)).transform,
@@ -73,7 +73,7 @@ namespace Example
                 lowScoreFood = Food("Salad", FoodMode.LowScore, 10, prefabs),
                 mediumScoreFood = Food("Pizza", FoodMode.MediumScore, 20, prefabs),
                 highScoreFood = Food("Cake", FoodMode.HighScore, 30, prefabs),
-                spawnPositions = new[] { (-2, -3), (2, -3), (-7, -2), (7, -2), (0, -7), (0, 1) }
+                spawnPositions = new[] { (-2, -3), (2, -3), (-7, -2), (7, -2) }
                     .Select((p, i) => Obj("FoodSpawn" + (i + 1), null, new Vector3(p.Item1, 0, p.Item2)).transform).ToList(),
                 spawnerConfig = spawnerStats
             });

@@ -30,6 +30,7 @@ namespace Example
             Engine.FrameEnded += Report;
             Scenes.Start();
             Engine.Step();
+            Engine.Step();
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
