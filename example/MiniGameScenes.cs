@@ -100,7 +100,7 @@ namespace Example
 
             var winner = Obj("WinnerPanel");
             Add<GameEnd>(winner, new { winnerText = Label("WinnerText", winner.transform, ""), winnerBlock = Hidden(Obj("WinnerBlock", winner.transform)) });
-            winner.SetActive(false);
+            winner.transform.localScale = Vector3.zero;
 
             var held = new[] { "HeldSalad", "HeldPizza", "HeldCake" }.Select(name =>
             {
