@@ -320,7 +320,7 @@ namespace Example
             Add<Rigidbody>(npc, new { isKinematic = true });
             Trigger(npc, new Vector3(1, 2, 10));
             var poof = Hidden(Obj("DespawnEffect", npc.transform));
-            Effect("Smoke", poof, "SmokeLifetime", 0.3f).transform.SetParent(poof.transform, false);
+            Effect("Smoke", poof, "SmokeLifetime", 0.3f);
             var points = Obj("Points", prefabs.transform);
             Add<NPCTargets>(npc, new
             {

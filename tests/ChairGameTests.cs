@@ -241,6 +241,6 @@ namespace Game.Tests
     internal static class TransformExtensions
     {
         public static T Find<T>(this Transform root, string name) =>
-            root.GetComponentsInChildren<Transform>().First(t => t.name == name).GetComponent<T>();
+            root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).GetComponent<T>();
     }
 }

@@ -56,7 +56,8 @@ namespace YeetDrinkDown
             {
                 _currentTime -= Time.deltaTime;
             }
-            else
+
+            if (_currentTime < 0)
             {
                 _currentTime = 0;
             }
