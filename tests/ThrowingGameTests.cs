@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Example;
@@ -71,8 +72,10 @@ namespace Game.Tests
             Engine.Run(1);
             Assert.Equal("01:59", Text("Timer"));
             var timer = Find("Timer").GetComponent<TMP_Text>();
-            RunUntil(() => Engine.ActiveScene == Scenes.Scoring, 120);
+            var shownTimes = new HashSet<string>();
+            RunUntil(() => shownTimes.Add(timer.text) && Engine.ActiveScene == Scenes.Scoring, 120);
             Assert.Equal("00:00", timer.text);
+            Assert.DoesNotContain(shownTimes, t => t.Contains('-'));
         }
 
         [Fact]
