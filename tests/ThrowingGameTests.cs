@@ -161,6 +161,7 @@ namespace Game.Tests
             Assert.False(walker);
 
             var drink = Throw(new Vector3(-20, 8, 3), Vector3.zero);
+            Throw(new Vector3(-20, 8.2f, 3), Vector3.zero, 1);
             Engine.Run(0.2f);
             var npc = All<NPCTargets>().First();
             var points = npc.name.StartsWith("Fan") ? 100 : 50;
@@ -210,6 +211,7 @@ namespace Game.Tests
             RunUntil(() => { xs.Add(platform.position.x); return xs.Count > 300; }, 6);
             Assert.Equal(6, xs.Max(), 1);
             Assert.Equal(-2, xs.Min(), 1);
+            Assert.All(xs.Zip(xs.Skip(1)), p => Assert.InRange(p.Second - p.First, -0.1f, 0.1f));
             Assert.True(AkSoundEngine.Log.Count(e => e == "PostEvent ydd_env_Platform") >= 2);
 
             Throw(new Vector3(24, 5, -1), new Vector3(8, 0, 0), 2);
