@@ -93,9 +93,9 @@ namespace Example
                 var ui = Obj($"Player{i + 1}UI", null, new Vector3(100 + 500 * i, 1000, 0), $"Player{i + 1}UI");
                 Add<Image>(ui);
                 Add<UIColorSetter>(ui, new { playerMat = new Material { name = $"Player{i + 1}", color = PlayerColors[i] } });
-                var score = Label($"Score{i + 1}", ui.transform, "0");
-                Add<ScoreUI>(score.gameObject, new { playerId = i, floatingScore = Label($"Floating{i + 1}", ui.transform, ""), floatingTextAnimation = true });
-                score.transform.parent.GetChild(1).gameObject.SetActive(false);
+                var floating = Label($"Floating{i + 1}", ui.transform, "");
+                Add<ScoreUI>(Label($"Score{i + 1}", ui.transform, "0").gameObject, new { playerId = i, floatingScore = floating, floatingTextAnimation = true });
+                floating.gameObject.SetActive(false);
             }
 
             var winner = Obj("WinnerPanel");
@@ -261,7 +261,8 @@ namespace Example
             var wall = Obj("Wall", null, new Vector3(26, 5, 0));
             Solid(wall, new Vector3(1, 10, 20));
             Add<MeshRenderer>(wall, new { sharedMaterial = new Material { name = "Wall" } });
-            Add<FlashOnCollide>(wall, new { flasher = Add<FlashUp>(wall) });
+            var curve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
+            Add<FlashOnCollide>(wall, new { flasher = Add<FlashUp>(wall, new { flashSpeedCurve = curve }) });
 
             Add<StatsManager>(Obj("StatsManager"), new
             {

@@ -218,6 +218,7 @@ namespace Game.Tests
             Engine.Run(0.3f);
             var wall = Find("Wall").GetComponent<MeshRenderer>().material;
             Assert.Equal(Scenes.PlayerColors[2], wall.GetColor(Shader.PropertyToID("_FlashColor")));
+            Assert.InRange(wall.GetFloat(Shader.PropertyToID("_FlashAmount")), 0.5f, 0.999f);
 
             var powerup = All<PowerupInteractable>().First();
             var drift = powerup.transform.position;

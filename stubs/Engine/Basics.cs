@@ -224,8 +224,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-
         public void Invoke() => _listeners.ToList().ForEach(l => l());
     }
 

@@ -11,8 +11,6 @@ namespace UnityEngine
         public int width;
         public int height;
         public int refreshRate;
-
-        public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
     }
 
     public static class Screen
@@ -158,11 +156,14 @@ namespace UnityEngine
     {
         [SerializeField] private float duration = 1;
 
-        public bool isPlaying { get; private set; }
-
         public MainModule main => new(this);
 
-        public void Play() => isPlaying = true;
+        /// <summary>
+        /// Nothing is drawn.
+        /// </summary>
+        public void Play()
+        {
+        }
 
         public struct MainModule
         {

@@ -106,7 +106,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
             }
-            set => this = Euler(value);
         }
 
         private static float Wrap(float a) => (a % 360 + 360) % 360;
@@ -153,8 +152,6 @@ namespace UnityEngine
         }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => Lerp(a, b, t);
-
-        public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 
     public struct Color
@@ -165,11 +162,6 @@ namespace UnityEngine
         public static Color green => new(0, 1, 0);
         public static Color blue => new(0, 0, 1);
         public static Color white => new(1, 1, 1);
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
         public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
         public static bool operator !=(Color x, Color y) => !(x == y);
         public override bool Equals(object o) => o is Color c && c == this;
@@ -191,12 +183,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random _random = new();
-
-        /// <summary>
-        /// For repeatable runs: the host seeds the engine's random numbers.
-        /// </summary>
-        public static void InitState(int seed) => _random = new System.Random(seed);
+        private static readonly System.Random _random = new();
 
         public static float Range(float min, float max) => min + (float)_random.NextDouble() * (max - min);
 

@@ -32,8 +32,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name;
-
         public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null, null, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object =>
@@ -192,8 +190,6 @@ namespace UnityEngine
             get => gameObject.name;
             set => gameObject.name = value;
         }
-
-        public string tag => gameObject.tag;
 
         public bool CompareTag(string value) => gameObject.CompareTag(value);
 
@@ -366,8 +362,6 @@ namespace UnityEngine
             _parent?.Children.Remove(this);
             _parent = null;
         }
-
-        public Transform GetChild(int index) => Children[index];
 
         public IEnumerator GetEnumerator() => Children.ToList().GetEnumerator();
 

@@ -15,9 +15,12 @@ namespace UnityEngine.VFX
         public List<string> vectorNames = new();
         public List<Vector3> vectorValues = new();
 
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
+        /// <summary>
+        /// Nothing is drawn.
+        /// </summary>
+        public void Play()
+        {
+        }
 
         public float GetFloat(string name) => floatNames.Contains(name) ? floatValues[floatNames.IndexOf(name)] : 0;
 

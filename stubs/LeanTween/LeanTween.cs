@@ -7,7 +7,6 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    notUsed,
     linear,
     easeOutQuad,
     easeOutBounce,
