@@ -129,7 +129,7 @@ namespace Example
 
             foreach (var label in Object.FindObjectsOfType<TMP_Text>())
             {
-                if (!Texts.TryGetValue(label, out var old) || old != label.text)
+                if (Texts.TryGetValue(label, out var old) ? old != label.text : label.text != "")
                 {
                     Texts[label] = label.text;
                     Console.WriteLine($"text {label.name}: {label.text}");

@@ -35,7 +35,6 @@ namespace UnityEngine
         internal static int FixedStep;
         internal static bool InFixedStep;
         internal static float ScaledTime;
-        internal static float UnscaledTime;
         internal static float TimeScale = 1;
 
         public static string ActiveScene { get; private set; } = "";
@@ -99,7 +98,6 @@ namespace UnityEngine
             SynchronizationContext.SetSynchronizationContext(Context);
             Frame++;
             ScaledTime += FrameTime * TimeScale;
-            UnscaledTime += FrameTime;
             RunStarts();
 
             _fixedTime += FrameTime * TimeScale;
@@ -156,7 +154,7 @@ namespace UnityEngine
             _pendingScene = null;
             _fixedTime = 0;
             Frame = FixedStep = 0;
-            ScaledTime = UnscaledTime = 0;
+            ScaledTime = 0;
             TimeScale = 1;
             ActiveScene = "";
             QuitRequested = false;
