@@ -71,7 +71,7 @@ namespace Game.Tests
             StartGame();
             SkipTo(Scenes.ChairGame);
             Assert.False(RewiredUtility.IsPlayerControllerActive(false, 0));
-            Assert.Equal("3", Find("CountdownText").GetComponent<TMP_Text>().text);
+            Assert.Equal("3", Text("CountdownText"));
             Engine.Run(4.2f);
             Assert.False(Find("CountdownPanel"));
             Assert.True(RewiredUtility.IsPlayerControllerActive(false, 3));
@@ -129,7 +129,7 @@ namespace Game.Tests
             Pad(0).SetAxis("MoveHorizontal", 1);
             Engine.Run(1.2f);
             Assert.True(Vector3.Distance(chair.sittingPoint.transform.position, Player(0).position) < 0.01f);
-            Assert.Equal(" " + score, Find("Score1").GetComponent<TMP_Text>().text);
+            Assert.Equal(" " + score, Text("Score1"));
         }
 
         [Fact]
@@ -220,7 +220,7 @@ namespace Game.Tests
             MiniGame.AddScore(2, 30);
             Find("WinnerPanel").GetComponent<GameEnd>().TriggerEndGameUI();
             Engine.Run(1.2f);
-            Assert.Equal("Player 3", Find("WinnerText").GetComponent<TMP_Text>().text);
+            Assert.Equal("Player 3", Text("WinnerText"));
             Assert.True(Find("WinnerBlock"));
             Assert.Equal(Vector3.one, Find("WinnerPanel").transform.localScale);
             Assert.True(Heard("PostEvent msc_bc_Win"));
@@ -236,11 +236,5 @@ namespace Game.Tests
             setter.SetPlayerColor();
             Assert.Equal(Color.white, setter.GetComponent<Image>().color);
         }
-    }
-
-    internal static class TransformExtensions
-    {
-        public static T Find<T>(this Transform root, string name) =>
-            root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).GetComponent<T>();
     }
 }

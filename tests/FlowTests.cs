@@ -177,7 +177,7 @@ namespace Game.Tests
             SkipTo(Scenes.Winner);
             Assert.True(Heard("PostEvent Win_p3"));
             Assert.Equal(new[] { "Player 3", "Player 1", "Player 4", "Player 2" },
-                Enumerable.Range(1, 4).Select(i => Find("Name" + i).GetComponent<TMP_Text>().text));
+                Enumerable.Range(1, 4).Select(i => Text("Name" + i)));
             Assert.Equal(new[] { "Player3Happy", "Player1Sad", "Player4Sad", "Player2Sad" },
                 Enumerable.Range(1, 4).Select(i => Find("Picture" + i).GetComponent<Image>().sprite.name));
         }

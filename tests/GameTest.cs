@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using Example;
 using Rewired;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Utility.Scoring;
@@ -67,6 +68,8 @@ namespace Game.Tests
 
         protected static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
 
+        protected static string Text(string name) => Find(name).GetComponent<TMP_Text>().text;
+
         /// <summary>
         /// Plays the flow on (start, confirm tutorials, skip minigames, confirm scoring) until the
         /// scene is loaded.
@@ -107,5 +110,11 @@ namespace Game.Tests
                 Engine.Step();
             }
         }
+    }
+
+    internal static class TransformExtensions
+    {
+        public static T Find<T>(this Transform root, string name) =>
+            root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).GetComponent<T>();
     }
 }

@@ -45,8 +45,6 @@ namespace Game.Tests
             return drink;
         }
 
-        private static string Text(string name) => Find(name).GetComponent<TMP_Text>().text;
-
         [Fact]
         public void RoundCountsDownTimesTwoMinutesAndMovesOn()
         {

@@ -53,16 +53,11 @@ namespace UnityEngine
         /// </summary>
         public static void Build(Action builder)
         {
-            _building++;
-            try
+            BuildQuietly(() =>
             {
                 builder();
-            }
-            finally
-            {
-                _building--;
-            }
-
+                return 0;
+            });
             if (_building == 0)
             {
                 foreach (var root in Objects.Where(g => g.transform.parent is null).ToList())
