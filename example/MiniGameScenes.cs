@@ -81,11 +81,15 @@ namespace Example
             var countdown = Obj("Countdown");
             var countdownPanel = Obj("CountdownPanel", countdown.transform);
             var wiper = Obj("Wiper");
+            var winner = Obj("WinnerPanel");
+            winner.transform.localScale = Vector3.zero;
             Add<BrareNixGameManager>(manager, new
             {
                 spawners = new List<BaseSpawner> { playerSpawner, chairSpawner, foodSpawner },
                 countdownUi = Add<Countdown>(countdown, new { text = Label("CountdownText", countdownPanel.transform, ""), countdownParent = countdownPanel }),
-                uiWiper = Add<UIWiper>(wiper, new { animator = Add<Animator>(wiper, new { stateLength = 1f }) })
+                uiWiper = Add<UIWiper>(wiper, new { animator = Add<Animator>(wiper, new { stateLength = 1.5f }) }),
+                delayBeforeRoundTransition = 1.5f,
+                gameEnd = Add<GameEnd>(winner, new { winnerText = Label("WinnerText", winner.transform, ""), winnerBlock = Hidden(Obj("WinnerBlock", winner.transform)) })
             });
 
             for (var i = 0; i < 4; i++)
@@ -97,10 +101,6 @@ namespace Example
                 Add<ScoreUI>(Label($"Score{i + 1}", ui.transform, "0").gameObject, new { playerId = i, floatingScore = floating, floatingTextAnimation = true });
                 floating.gameObject.SetActive(false);
             }
-
-            var winner = Obj("WinnerPanel");
-            Add<GameEnd>(winner, new { winnerText = Label("WinnerText", winner.transform, ""), winnerBlock = Hidden(Obj("WinnerBlock", winner.transform)) });
-            winner.transform.localScale = Vector3.zero;
 
             var held = new[] { "HeldSalad", "HeldPizza", "HeldCake" }.Select(name =>
             {
@@ -183,8 +183,9 @@ namespace Example
         }
 
         /// <summary>
-        /// The throwing game: four throwers on the left, a crowd walking on the right, level pieces
-        /// between them, all in the x-y plane with colliders deep enough in z for every lane.
+        /// The throwing game: four throwers on the left, a crowd walking on the right under a raised
+        /// wall, level pieces between them, all in the x-y plane with colliders deep enough in z
+        /// for every lane.
         /// </summary>
         private static void BuildThrowingGame()
         {
@@ -258,7 +259,7 @@ namespace Example
                 transformB = Obj("PlatformB", platform.transform, new Vector3(6, 6, 0)).transform,
                 payload = platformBody
             });
-            var wall = Obj("Wall", null, new Vector3(26, 5, 0));
+            var wall = Obj("Wall", null, new Vector3(11.5f, 7.5f, 0));
             Solid(wall, new Vector3(1, 10, 20));
             Add<MeshRenderer>(wall, new { sharedMaterial = new Material { name = "Wall" } });
             var curve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));

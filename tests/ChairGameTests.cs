@@ -75,11 +75,12 @@ namespace Game.Tests
             Engine.Run(4.2f);
             Assert.False(Find("CountdownPanel"));
             Assert.True(RewiredUtility.IsPlayerControllerActive(false, 3));
-            foreach (var (chairs, food, sound) in new[] { (3, 4, "Round_end_01"), (2, 3, "Round_end_02"), (1, 2, "Round_end_03") })
+            WalkTo(3, NearestFood(3).transform.position);
+            foreach (var (chairs, food, sound) in new[] { (3, 3, "Round_end_01"), (2, 3, "Round_end_02"), (1, 2, "Round_end_03") })
             {
                 Assert.Equal(chairs, All<Chair>().Length);
                 Assert.Equal(food, All<FoodInteractable>().Length);
-                for (var id = 0; id < chairs; id++)
+                foreach (var id in new[] { 3, 0, 2 }.Take(chairs))
                 {
                     SitDown(id);
                 }
@@ -91,7 +92,7 @@ namespace Game.Tests
                     Assert.Equal(Spawns[0], Player(0).position);
                     Assert.False(Stats(0).IsSitting);
                     Assert.False(RewiredUtility.IsPlayerControllerActive(false, 0));
-                    Engine.Run(2.5f);
+                    Engine.Run(3.1f);
                     Assert.True(RewiredUtility.IsPlayerControllerActive(false, 0));
                     Assert.Equal(4 - 2 * (4 - chairs), All<BrareNix.MapElement.Obstacle>().Length);
                 }
@@ -99,6 +100,11 @@ namespace Game.Tests
 
             Assert.Contains(Animator.StringToHash("Wipe"), Find("Wiper").GetComponent<Animator>().Triggers);
             Engine.Run(1.2f);
+            Assert.True(Heard("PostEvent msc_bc_Win"));
+            Assert.Equal("Player 4", Text("WinnerText"));
+            Assert.True(Find("WinnerBlock"));
+            Assert.Equal(Vector3.one, Find("WinnerPanel").transform.localScale);
+            Engine.Run(0.4f);
             Assert.Equal(Scenes.Scoring, Engine.ActiveScene);
         }
 
@@ -206,7 +212,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WinnerPanelNamesTheBestAndClosestFreeChairIsFound()
+        public void SeatTakenByContactDuringAPushHolds()
+        {
+            Play();
+            var chair = Manager.GetClosestActiveChairToPosition(new Vector3(-4, 0, 0));
+            WalkTo(0, chair.transform.position + new Vector3(-3.9f, 0, 0));
+            WalkTo(0, chair.transform.position + new Vector3(-3.5f, 0, 0));
+            WalkTo(2, chair.transform.position + new Vector3(-2.2f, 0, 0));
+            Press(0, "NegativeAction");
+            Engine.Run(1);
+            Assert.True(chair.IsPickedUp() && Stats(2).IsSitting);
+            Assert.True(Vector3.Distance(chair.sittingPoint.transform.position, Player(2).position) < 0.01f);
+        }
+
+        [Fact]
+        public void ClosestFreeChairIsFound()
         {
             Play();
             var chairs = Manager.GetCurrentlyActiveChairs();
@@ -216,14 +236,6 @@ namespace Game.Tests
             WalkTo(0, nearest[0].transform.position);
             Press(0, "PositiveAction");
             Assert.Same(nearest[1], Manager.GetClosestActiveChairToPosition(far));
-
-            MiniGame.AddScore(2, 30);
-            Find("WinnerPanel").GetComponent<GameEnd>().TriggerEndGameUI();
-            Engine.Run(1.2f);
-            Assert.Equal("Player 3", Text("WinnerText"));
-            Assert.True(Find("WinnerBlock"));
-            Assert.Equal(Vector3.one, Find("WinnerPanel").transform.localScale);
-            Assert.True(Heard("PostEvent msc_bc_Win"));
         }
 
         [Fact]

@@ -30,10 +30,10 @@ namespace Game.Tests
             Assert.Equal("SettingsButton", Selected.name);
             Press(2, "PositiveAction");
             Assert.True(Heard("PostEvent UI_yeah"));
-            Click("ExitButton");
-            Assert.True(Engine.QuitRequested);
             Click("StartButton");
             Assert.True(Find("TutorialChairGame"));
+            Click("ExitButton");
+            Assert.True(Engine.QuitRequested);
         }
 
         [Fact]
@@ -193,9 +193,13 @@ namespace Game.Tests
             Engine.Step();
             Assert.False(second);
             Assert.DoesNotContain(AkSoundEngine.Log, e => e.StartsWith("UnloadBank"));
-            Object.Destroy(audio);
+            Engine.Run(4.2f);
+            Press(0, "Pause");
+            Click("ReturnButton");
             Engine.Step();
+            Click("ExitButton");
             Assert.True(Heard("UnloadBank Main"));
+            Assert.False(audio);
         }
     }
 }

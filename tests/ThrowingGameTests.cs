@@ -186,6 +186,18 @@ namespace Game.Tests
         public void BumperBoosterPlatformWallAndPowerupActOnDrinks()
         {
             Play();
+            var powerup = All<PowerupInteractable>().First();
+            var drift = powerup.transform.position;
+            Engine.Run(0.05f);
+            Assert.NotEqual(drift, powerup.transform.position);
+            var total = Totals.GetScore(3);
+            var drink = Throw(new Vector3(-20, 8, -3), Vector3.zero, 3);
+            powerup.transform.position = drink.transform.position;
+            powerup.GetComponent<Rigidbody>().velocity = Vector3.zero;
+            Engine.Run(0.05f);
+            Assert.False(powerup);
+            Assert.Equal(total + 500, Totals.GetScore(3));
+
             var bumped = Throw(new Vector3(4, 3.8f, 3), new Vector3(3, -1, 0)).GetComponent<Rigidbody>();
             Engine.Run(0.4f);
             Assert.Equal(3.6f, bumped.velocity.x, 3);
@@ -211,24 +223,18 @@ namespace Game.Tests
             Assert.Equal(-2, xs.Min(), 1);
             Assert.All(xs.Zip(xs.Skip(1)), p => Assert.InRange(p.Second - p.First, -0.1f, 0.1f));
             Assert.True(AkSoundEngine.Log.Count(e => e == "PostEvent ydd_env_Platform") >= 2);
+            System.Array.ForEach(All<PowerupInteractable>(), p => Object.Destroy(p.gameObject));
+            var resting = Throw(platform.position + Vector3.up, Vector3.zero).GetComponent<BoxCollider>();
+            var height = 6.15f + (resting.bounds.max.y - resting.bounds.min.y) / 2;
+            resting.transform.position = new Vector3(platform.position.x, height, 0);
+            Engine.Run(0.2f);
+            Assert.Equal(height, resting.transform.position.y, 2);
 
-            Throw(new Vector3(24, 5, -1), new Vector3(8, 0, 0), 2);
+            Throw(new Vector3(9.5f, 5, -1), new Vector3(8, 0, 0), 2);
             Engine.Run(0.3f);
             var wall = Find("Wall").GetComponent<MeshRenderer>().material;
             Assert.Equal(Scenes.PlayerColors[2], wall.GetColor(Shader.PropertyToID("_FlashColor")));
             Assert.InRange(wall.GetFloat(Shader.PropertyToID("_FlashAmount")), 0.5f, 0.999f);
-
-            var powerup = All<PowerupInteractable>().First();
-            var drift = powerup.transform.position;
-            Engine.Run(0.05f);
-            Assert.NotEqual(drift, powerup.transform.position);
-            var total = Totals.GetScore(3);
-            var drink = Throw(new Vector3(-20, 8, -3), Vector3.zero, 3);
-            powerup.transform.position = drink.transform.position;
-            powerup.GetComponent<Rigidbody>().velocity = Vector3.zero;
-            Engine.Run(0.05f);
-            Assert.False(powerup);
-            Assert.Equal(total + 500, Totals.GetScore(3));
         }
     }
 }

@@ -211,19 +211,21 @@ namespace Game.Tests
                 orbit = Add<CircleAround>(Obj("Moon"), new { target = target.transform, circleRadius = 2f, rotationSpeed = 90f, elevationOffset = 0.5f, lookAtTarget = true });
                 start = Obj("Start").transform;
                 end = Obj("End", null, new Vector3(4, 0, 0)).transform;
+                end.rotation = Quaternion.Euler(0, 90, 0);
                 jumper = Add<JumpAnimator>(Obj("Jumper"), new { jumpHeight = 2f, jumpDuration = 1f });
             });
             Engine.Run(61 * Engine.FrameTime);
             Assert.True(Vector3.Distance(new Vector3(1, 0.5f, 3), orbit.transform.position) < 0.01f);
             Assert.True(Vector3.Distance(new Vector3(0, -0.5f, -2).normalized, orbit.transform.forward) < 0.01f);
 
-            var done = false;
-            jumper.jumpComplete.AddListener(() => done = true);
+            Vector3? landed = null;
+            jumper.jumpComplete.AddListener(() => landed = jumper.transform.position);
             jumper.JumpFromTo(jumper.gameObject, start, end);
             var peak = 0f;
-            RunUntil(() => (peak = Math.Max(peak, jumper.transform.position.y)) >= 0 && done, 1.2f);
+            RunUntil(() => (peak = Math.Max(peak, jumper.transform.position.y)) >= 0 && landed.HasValue, 1.2f);
             Assert.Equal(1, peak, 1);
-            Assert.True(jumper.transform.position.x > 3.8f);
+            Assert.Equal(end.position, landed.Value);
+            Assert.Equal(90, jumper.transform.eulerAngles.y, 3);
         }
 
         [Fact]

@@ -22,6 +22,7 @@ namespace BrareNix
         public UIWiper uiWiper;
         public int removedObstaclePerRound = 2;
         public float delayBeforeRoundTransition = 1;
+        public GameEnd gameEnd;
 
         private int _currentRound = 1;
         private List<Obstacle> _obstacles;
@@ -109,6 +110,7 @@ namespace BrareNix
             // handoff delay.
             _chairSpawner.Spawn(3);
             RewiredUtility.SetPlayersControllerActive(false, 0, 1, 2, 3);
+            gameEnd.TriggerEndGameUI();
             yield return new WaitForSeconds(delayBeforeRoundTransition);
             VampireGameManager.Instance.TriggerNextStep();
         }

@@ -35,6 +35,7 @@ namespace BrareNix
 
                 var chair = (Chair)interactable;
                 playerObject.TeleportTo(chair.sittingPoint.transform);
+                playerObject.ResetKnockbackOnSitDown();
             }
         }
 

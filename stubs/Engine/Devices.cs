@@ -99,6 +99,8 @@ namespace UnityEngine
             return id;
         }
 
+        internal static string NameOf(int id) => Ids.First(i => i.Value == id).Key;
+
         public void SetTrigger(int id) => Triggers.Add(id);
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new() { length = stateLength };
@@ -135,6 +137,13 @@ namespace UnityEngine
         public void SetFloat(int id, float value) => _floats[id] = value;
 
         public float GetFloat(int id) => _floats.GetValueOrDefault(id);
+
+        /// <summary>
+        /// The name, colour and every colour and float set on it, for the host to print.
+        /// </summary>
+        public override string ToString() =>
+            string.Join(", ", new[] { $"{name} {color}" }.Concat(_colors.Select(c => $"{Animator.NameOf(c.Key)} {c.Value}"))
+                .Concat(_floats.Select(f => $"{Animator.NameOf(f.Key)} {f.Value:0.###}")));
     }
 
     public class Renderer : Behaviour

@@ -39,6 +39,11 @@ namespace UnityEngine
 
         public static string ActiveScene { get; private set; } = "";
 
+        /// <summary>
+        /// How many scenes have loaded, a scene that loads again counted again.
+        /// </summary>
+        public static int SceneLoads { get; private set; }
+
         public static bool QuitRequested { get; internal set; }
 
         /// <summary>
@@ -152,6 +157,7 @@ namespace UnityEngine
             ScaledTime = 0;
             TimeScale = 1;
             ActiveScene = "";
+            SceneLoads = 0;
             QuitRequested = false;
             Physics.Contacts.Clear();
             Input.ClearFrame();
@@ -160,6 +166,17 @@ namespace UnityEngine
             Debug.Logged.Clear();
             LeanTween.Reset();
             Display.Reset();
+        }
+
+        /// <summary>
+        /// Ends the game as the engine does when it quits: every object left is destroyed.
+        /// </summary>
+        public static void Shutdown()
+        {
+            foreach (var root in Objects.Where(g => g.transform.parent is null).ToList())
+            {
+                DestroyNow(root);
+            }
         }
 
         internal static void LoadScene(string path) => _pendingScene = path;
@@ -197,6 +214,11 @@ namespace UnityEngine
                 _pendingScene = null;
                 DoLoad(path);
             }
+
+            if (QuitRequested)
+            {
+                Shutdown();
+            }
         }
 
         private static void DoLoad(string path)
@@ -207,6 +229,7 @@ namespace UnityEngine
             }
 
             ActiveScene = path;
+            SceneLoads++;
             Build(Scenes[path]);
         }
 

@@ -51,10 +51,10 @@ namespace UnityEngine
             go.transform.root.gameObject.Persistent = true;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.Objects.Where(g => g.activeInHierarchy)
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object =>
+            Engine.Objects.Where(g => includeInactive || g.activeInHierarchy)
                 .SelectMany(g => g.Components.OfType<T>())
-                .Where(c => c is not Behaviour b || b.enabled)
+                .Where(c => includeInactive || c is not Behaviour b || b.enabled)
                 .ToArray();
     }
 

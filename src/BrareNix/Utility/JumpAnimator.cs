@@ -35,10 +35,10 @@ namespace BrareNix.Utility
 
                 go.transform.rotation = Quaternion.Lerp(startTransform.rotation, endTransform.rotation, t);
                 yield return null;
-                // Time advances after the yield, so the loop may exit before t reaches 1 and the
-                // object need not land exactly on endTransform.
                 t += Time.deltaTime / jumpDuration;
             }
+
+            go.transform.SetPositionAndRotation(endTransform.position, endTransform.rotation);
 
             jumpComplete.Invoke();
         }
