@@ -14,8 +14,9 @@ public class RandomSpawner : GenericBaseSpawner
     {
         if (active)
         {
-            // A fractional amount rounds up: 2.5 runs three times.
-            for (int i = 0; i < spawnAmount; i++)
+            // A fractional amount rounds up: 2.5 runs three times, while places and spawnables
+            // last.
+            for (int i = 0; i < spawnAmount && spawnLocations.Count > 0 && spawnables.Count > 0; i++)
             {
                 GameObject spawning = spawnables[GetRandom(spawnables)];
                 Transform spawnLoc = spawnLocations[GetRandom(spawnLocations)];
@@ -46,8 +47,7 @@ public class RandomSpawner : GenericBaseSpawner
 
     private int GetRandom<T>(List<T> list)
     { 
-        System.Random rand = new System.Random();
-        return rand.Next(0, list.Count);
+        return Random.Range(0, list.Count);
     }
 
     /// <summary>
@@ -58,8 +58,7 @@ public class RandomSpawner : GenericBaseSpawner
     {
         for (int i = 0; i < count; i++)
         {
-            System.Random random = new System.Random();
-            int rand = random.Next(0, allSpawnedObjects.Count);
+            int rand = Random.Range(0, allSpawnedObjects.Count);
             Despawn(allSpawnedObjects[rand]);
         }
     }

@@ -23,11 +23,14 @@ public class ScoreUI : MonoBehaviour
     {
         _camera = Camera.main;
         _textMeshPro = GetComponent<TextMeshProUGUI>();
-        // Subscribe to the ScoreManager to get the score changes
-        ScoreManager.Instance.CurrentMiniGame.OnAnyScoreChanged.AddListener((int id) =>
-        {
-            OnScoreChanged(id);
-        });
+        // Subscribe to the ScoreManager to get the score changes; the match outlives a restarted
+        // scene, so OnDestroy unsubscribes.
+        ScoreManager.Instance.CurrentMiniGame.OnAnyScoreChanged.AddListener(OnScoreChanged);
+    }
+
+    private void OnDestroy()
+    {
+        ScoreManager.Instance.CurrentMiniGame.OnAnyScoreChanged.RemoveListener(OnScoreChanged);
     }
 
     public void OnScoreChanged(int id)
@@ -35,6 +38,9 @@ public class ScoreUI : MonoBehaviour
         if (id == playerId)
         {
             var currentScore = ScoreManager.Instance.CurrentMiniGame.GetScore(id);
+            // The newest change takes over from an animation still running.
+            StopAllCoroutines();
+            _timer = 0;
             StartCoroutine((AnimateScore(currentScore)));
         }
     }
@@ -50,12 +56,12 @@ public class ScoreUI : MonoBehaviour
             // Shows only the gain: going from 10 to 30 displays "20".
             floatingScore.text = (newValue - _lastScore)+"";
             var floatingTransform = floatingScore.gameObject.transform;
-            _startPosition = _camera.WorldToScreenPoint(_startPosition);
-            floatingTransform.position = _startPosition;
+            var startPosition = _camera.WorldToScreenPoint(_startPosition);
+            floatingTransform.position = startPosition;
             floatingTransform.gameObject.SetActive(true);
             while (_timer < AnimationTime)
             {
-                floatingTransform.position = Vector3.Lerp(_startPosition, transform.position, _timer / AnimationTime);
+                floatingTransform.position = Vector3.Lerp(startPosition, transform.position, _timer / AnimationTime);
                 _timer += Time.deltaTime;
                 yield return 0;
             }

@@ -89,10 +89,12 @@ namespace Game.Tests
                 Assert.True(Heard("PostEvent " + sound));
                 if (chairs > 1)
                 {
+                    Assert.True(Stats(0).IsSitting);
+                    Assert.False(RewiredUtility.IsPlayerControllerActive(false, 0));
+                    Engine.Run(2.3f);
                     Assert.Equal(Spawns[0], Player(0).position);
                     Assert.False(Stats(0).IsSitting);
-                    Assert.False(RewiredUtility.IsPlayerControllerActive(false, 0));
-                    Engine.Run(3.1f);
+                    Engine.Run(0.8f);
                     Assert.True(RewiredUtility.IsPlayerControllerActive(false, 0));
                     Assert.Equal(4 - 2 * (4 - chairs), All<BrareNix.MapElement.Obstacle>().Length);
                 }
@@ -104,8 +106,12 @@ namespace Game.Tests
             Assert.Equal("Player 4", Text("WinnerText"));
             Assert.True(Find("WinnerBlock"));
             Assert.Equal(Vector3.one, Find("WinnerPanel").transform.localScale);
+            var stats = Stats(0);
             Engine.Run(0.4f);
             Assert.Equal(Scenes.Scoring, Engine.ActiveScene);
+            var objects = Object.FindObjectsOfType<Transform>(true).Length;
+            stats.FoodMode = FoodMode.HighScore;
+            Assert.Equal(objects, Object.FindObjectsOfType<Transform>(true).Length);
         }
 
         [Fact]
@@ -136,6 +142,14 @@ namespace Game.Tests
             Engine.Run(1.2f);
             Assert.True(Vector3.Distance(chair.sittingPoint.transform.position, Player(0).position) < 0.01f);
             Assert.Equal(" " + score, Text("Score1"));
+
+            MiniGame.AddScore(0, 5);
+            Assert.Equal(floating, Find("Floating1").transform.position);
+            Engine.Run(0.2f);
+            MiniGame.AddScore(0, 5);
+            Assert.Equal("10", Text("Floating1"));
+            Engine.Run(1.05f);
+            Assert.Equal(" " + (score + 10), Text("Score1"));
         }
 
         [Fact]
@@ -143,10 +157,12 @@ namespace Game.Tests
         {
             Play();
             var food = NearestFood(0);
+            Scenes.Set(food, "spotLight", null);
             WalkTo(0, food.transform.position);
             Assert.False(Stats(0).hasFood);
             Press(0, "PositiveAction");
             Assert.True(Stats(0).hasFood);
+            Assert.False(food.gameObject.activeSelf);
 
             WalkTo(3, NearestFood(3).transform.position);
             Assert.True(Stats(3).hasFood);

@@ -31,7 +31,7 @@ namespace Game.Tests
                 pauseOverlay.SetActive(false);
                 winOverlay.SetActive(false);
                 var game = Obj("Game");
-                Add<DemoInGameState>(Obj("InGame", game.transform));
+                Obj("Visual", Add<DemoInGameState>(Obj("InGame", game.transform)).transform);
                 Add<DemoPauseState>(Obj("Paused", game.transform), new { pauseOverlay }).gameObject.SetActive(false);
                 Add<DemoWinState>(Obj("Won", game.transform), new { winOverlay }).gameObject.SetActive(false);
                 machine = Add<DemoGameStateMachine>(game);
@@ -174,6 +174,10 @@ namespace Game.Tests
             Assert.Equal(2, random.spawnables.Count);
             random.DespawnRandom(1);
             Assert.Single(random.allSpawnedObjects);
+            random.spawnAmount = 3;
+            random.Spawn();
+            Assert.Equal(3, random.allSpawnedObjects.Count);
+            Assert.Equal(2, random.spawnLocations.Count);
         }
 
         [Fact]

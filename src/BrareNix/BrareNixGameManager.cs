@@ -118,16 +118,18 @@ namespace BrareNix
         private IEnumerator AnimateBetweenScreen()
         {
             RewiredUtility.SetPlayersControllerActive(false, 0, 1, 2, 3);
-            // Respawns before the wipe, while input is locked, so the new layout is in place under
-            // the wipe.
-            LoadRound();
+            // The taken chairs stay until the respawn, so the round-over check waits for it.
+            _chairSpawner.enabled = false;
             
             yield return new WaitForSeconds(delayBeforeRoundTransition);
             var delay = uiWiper.TriggerWipe();
-            // Obstacles are removed halfway through the wipe, while the screen is covered.
+            // Obstacles are removed and the round respawned halfway through the wipe, while the
+            // screen is covered.
             yield return new WaitForSeconds(delay * 0.5f);
             
             RemoveObstacles();
+            LoadRound();
+            _chairSpawner.enabled = true;
             yield return new WaitForSeconds(delay * 0.5f);
 
             RewiredUtility.SetPlayersControllerActive(true, 0, 1, 2, 3);

@@ -40,8 +40,7 @@ namespace BrareNix
 
         private IEnumerator AnimateWinner()
         {
-            // _timer is never reset, so a second call skips the grow and snaps straight to full
-            // size.
+            _timer = 0;
             while (_timer < AnimationTime)
             {
                 transform.localScale = Vector3.Lerp(_startSize, _targetSize, _timer / AnimationTime);

@@ -25,8 +25,7 @@ namespace BrareNix
         {
             _playerController = GetComponent<BrareNixPlayerController>();
             _stats = StatsManager.Instance.GetPlayerStats<BrareNixPlayerStats>(_playerController.playerID);
-            // Listeners are added in Start and never removed. Because the stats asset outlives
-            // this object, they stay attached after this object is destroyed.
+            // The stats asset outlives this object, so OnDestroy removes these listeners.
             _stats.CurrentHeldFoodChanged.AddListener(OnSpriteChange);
 
             _playerConfig =
@@ -34,6 +33,15 @@ namespace BrareNix
                     .playerConfigs[_playerController.playerID];
 
             _stats.ScoreChanged.AddListener(PerformEat);
+        }
+
+        private void OnDestroy()
+        {
+            if (_stats)
+            {
+                _stats.CurrentHeldFoodChanged.RemoveListener(OnSpriteChange);
+                _stats.ScoreChanged.RemoveListener(PerformEat);
+            }
         }
 
         private void OnSpriteChange()

@@ -35,13 +35,13 @@ namespace BrareNix
                     
                     if (overridePlayerId)
                     {
-                        // Gives every spawned player the same id, and adding a duplicate key to
-                        // PlayerObjects would throw.
+                        // Gives every spawned player the same id; the last one spawned holds it
+                        // in PlayerObjects.
                         player.playerID = playerId;
                     }
                     
                     _currentPlayers.Add(player);
-                    metaGameManager.PlayerObjects.Add(player.playerID, player.gameObject);
+                    metaGameManager.PlayerObjects[player.playerID] = player.gameObject;
                     _currentPlayerStats.Add(statsManager.GetPlayerStats<BrareNixPlayerStats>(player.playerID));
                     
                     ResetStats(player);
@@ -49,8 +49,8 @@ namespace BrareNix
             }
             else
             {
-                // Walks spawnLocations, so it must not hold more entries than there are players.
-                for (var i = 0; i < spawnLocations.Count; i++)
+                // Walks the players; spawnLocations may hold more entries than there are players.
+                for (var i = 0; i < _currentPlayers.Count; i++)
                 {
                     var playerController = _currentPlayers[i];
                     ResetStats(playerController);

@@ -78,7 +78,6 @@ namespace YeetDrinkDown
 			{
 				var moveToObj = Instantiate(pointsPrefab, transform.position, Unity.Mathematics.quaternion.identity);
 				var playerObject = SingletonMonoBehaviour<MetaGameManager>.Instance.PlayerObjects[interactorInfo.playerId];
-				AkSoundEngine.PostEvent("ydd_msc_GetPoint", this.gameObject);
 				// With a points prefab, score is added only once the prefab reaches the player,
 				// not at the hit.
 				moveToObj.MoveToTarget(playerObject.transform.position).AddListener(() =>

@@ -31,10 +31,10 @@ namespace YeetDrinkDown
                 HandleTimer();
             }
 
-            // Exact zero is reached only when HandleTimer clamps it, so this fires every frame
-            // after time runs out.
+            // Exact zero is reached only when HandleTimer clamps it; the round hands off once.
             if (_currentTime == 0)
             {
+                enabled = false;
                 HandleGameOver();
             }
         }

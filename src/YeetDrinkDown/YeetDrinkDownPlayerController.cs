@@ -81,12 +81,12 @@ namespace YeetDrinkDown
             {
                 // Full stick deflection maps to 90 degrees, e.g. axis 0.5 gives 45 degrees.
                 var angle = axis * RotationMultiplier;
-                var rotation = arrow.transform.rotation;
+                var rotation = arrow.transform.eulerAngles;
                 // Angles at or beyond either limit are ignored, not clamped, so the arrow stops at
                 // its last valid angle.
                 if (angle < _playerStats.aimRangeRight  && angle > _playerStats.aimRangeLeft)
                 {
-                    // Passes the quaternion's x and y components as Euler angles.
+                    // Keeps the arrow's x and y angles.
                     arrow.transform.eulerAngles = new Vector3(rotation.x, rotation.y, angle);
                 }
             }

@@ -224,6 +224,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _listeners.Add(call);
 
+        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
+
         public void Invoke() => _listeners.ToList().ForEach(l => l());
     }
 
@@ -232,6 +234,8 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> _listeners = new();
 
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
+
+        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
 
         public void Invoke(T0 arg0) => _listeners.ToList().ForEach(l => l(arg0));
     }

@@ -71,18 +71,18 @@ namespace Utility.Interaction
 
             BrareNixGameManager gameManager = SingletonMonoBehaviour<BrareNixGameManager>.Instance;
 
-            // Each active chair gets its own copy of the light, and the chair's setter moves that
-            // copy onto the chair.
-            foreach (var chair in gameManager.GetCurrentlyActiveChairs())
-            {
-                SpotLightController _spotLight = Instantiate(spotLight, transform);
-                _spotLight.startActive = true;
-
-                chair.SpotLight = _spotLight;
-            }
-
             if (spotLight)
             {
+                // Each active chair gets its own copy of the light, and the chair's setter moves
+                // that copy onto the chair.
+                foreach (var chair in gameManager.GetCurrentlyActiveChairs())
+                {
+                    SpotLightController _spotLight = Instantiate(spotLight, transform);
+                    _spotLight.startActive = true;
+
+                    chair.SpotLight = _spotLight;
+                }
+
                 spotLight.SetSpotLight(false);
             }
 

@@ -110,6 +110,7 @@ namespace Utility.Manager
             if (_currentManager != null)
             {
                 _currentManager.CleanupManager();
+                _currentManager = null;
             }
 
             // End of minigame

@@ -73,6 +73,9 @@ namespace Utility.StateMachine
                         break;
                     }
                 }
+
+                // Children that hold no active state, such as visuals, make no substate.
+                _hasChildStates = _currentSubState != null;
             }
 
 
