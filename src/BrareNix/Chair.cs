@@ -1,5 +1,7 @@
 using UnityEngine;
 using Utility.Interaction;
+using Utility.Scoring;
+using Utility.Stats;
 
 namespace BrareNix
 {
@@ -47,7 +49,7 @@ namespace BrareNix
         protected override void HandleInteraction(InteractorInfo interactorInfo)
         {
             int playerId = interactorInfo.playerId;
-            BrareNixPlayerStats playerStats = global::Utility.Stats.StatsManager.Instance
+            BrareNixPlayerStats playerStats = StatsManager.Instance
                 .GetPlayerStats<BrareNixPlayerStats>(playerId);
             ScoreUI scoreUI = GameObject.FindGameObjectWithTag("Player" + (playerId + 1) + "UI").
                 GetComponentInChildren<ScoreUI>();
@@ -56,7 +58,7 @@ namespace BrareNix
             scoreUI.SendPlayerPos(transform.position);
 
             // Adds the score that was stored when the food was picked up.
-            global::Utility.Scoring.ScoreManager.Instance.CurrentMiniGame.AddScore(playerId, playerStats.currentScore);
+            ScoreManager.Instance.CurrentMiniGame.AddScore(playerId, playerStats.currentScore);
 
             playerStats.IsSitting = true;
 

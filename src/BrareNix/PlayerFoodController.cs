@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.VFX;
 using UnityEngine.VFX.Utility;
+using Utility.Manager;
+using Utility.Manager.Stats;
 using Utility.Stats;
 using YeetDrinkDown;
 
@@ -19,7 +21,7 @@ namespace BrareNix
 
         private BrareNixPlayerController _playerController;
         private BrareNixPlayerStats _stats;
-        private global::Utility.Manager.Stats.PlayerConfig _playerConfig;
+        private PlayerConfig _playerConfig;
         
         private void Start()
         {
@@ -29,7 +31,7 @@ namespace BrareNix
             _stats.CurrentHeldFoodChanged.AddListener(OnSpriteChange);
 
             _playerConfig =
-                global::Utility.Manager.SingletonMonoBehaviour<global::Utility.Manager.MetaGameManager>.Instance.GameSettings
+                MetaGameManager.Instance.GameSettings
                     .playerConfigs[_playerController.playerID];
 
             _stats.ScoreChanged.AddListener(PerformEat);

@@ -18,7 +18,7 @@ namespace YeetDrinkDown
         private List<PlayerConfig> _playerConfigs;
         private void Start()
         {
-            _playerConfigs = SingletonMonoBehaviour<MetaGameManager>.Instance.GameSettings.playerConfigs;
+            _playerConfigs = MetaGameManager.Instance.GameSettings.playerConfigs;
         }
 
         private void OnCollisionEnter(Collision other)

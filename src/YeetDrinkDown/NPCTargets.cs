@@ -77,7 +77,7 @@ namespace YeetDrinkDown
 			if (pointsPrefab)
 			{
 				var moveToObj = Instantiate(pointsPrefab, transform.position, Unity.Mathematics.quaternion.identity);
-				var playerObject = SingletonMonoBehaviour<MetaGameManager>.Instance.PlayerObjects[interactorInfo.playerId];
+				var playerObject = MetaGameManager.Instance.PlayerObjects[interactorInfo.playerId];
 				// With a points prefab, score is added only once the prefab reaches the player,
 				// not at the hit.
 				moveToObj.MoveToTarget(playerObject.transform.position).AddListener(() =>

@@ -47,7 +47,7 @@ namespace YeetDrinkDown
         [ContextMenu("HandleGameOver")]
         private void HandleGameOver()
         {
-                SingletonMonoBehaviour<VampireGameManager>.Instance.TriggerNextStep();
+                VampireGameManager.Instance.TriggerNextStep();
         }
 
         private void HandleTimer()

@@ -37,7 +37,7 @@ namespace YeetDrinkDown
             // Registers this player with the running minigame's scoring; Cleanup undoes it.
             ScoreManager.Instance.CurrentMiniGame.AddIds(playerId);
             _playerStats = StatsManager.Instance.GetPlayerStats<Stats.YeetDrinkDownPlayerStats>(playerId);
-            _player = Rewired.ReInput.players.GetPlayer(playerId);
+            _player = ReInput.players.GetPlayer(playerId);
         }
         
         private void Update()

@@ -17,12 +17,12 @@ namespace YeetDrinkDown
      
         private void Start()
         {
-            _metaGameManager = SingletonMonoBehaviour<MetaGameManager>.Instance;
+            _metaGameManager = MetaGameManager.Instance;
         }
         public override void Spawn()
         {
             // Fetched again so Spawn works even when called before Start.
-            _metaGameManager = SingletonMonoBehaviour<MetaGameManager>.Instance;
+            _metaGameManager = MetaGameManager.Instance;
          
             if (active)
             {

@@ -69,7 +69,7 @@ namespace Utility.Interaction
             // scores it when the player sits.
             playerStats.currentScore = foodScore;
 
-            BrareNixGameManager gameManager = SingletonMonoBehaviour<BrareNixGameManager>.Instance;
+            BrareNixGameManager gameManager = BrareNixGameManager.Instance;
 
             if (spotLight)
             {

@@ -11,12 +11,12 @@ namespace Utility.Manager
     {
         // The first instance wins; a later duplicate destroys its whole GameObject. Overrides must
         // call base.Awake.
-        if (SingletonMonoBehaviour<T>.Instance != null && SingletonMonoBehaviour<T>.Instance != this)
+        if (Instance != null && Instance != this)
         {
             Destroy(this.gameObject);
             return;
         }
-        SingletonMonoBehaviour<T>.Instance = GetComponent<T>();
+        Instance = GetComponent<T>();
     }
 }
 }
