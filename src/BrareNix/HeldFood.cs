@@ -12,7 +12,7 @@ namespace BrareNix
             if (eatParticlePrefab)
             {
                 var instantiate =
-                    Instantiate(eatParticlePrefab, transform.position, Unity.Mathematics.quaternion.identity);
+                    Instantiate(eatParticlePrefab, transform.position, Quaternion.identity);
                 instantiate.Play();
                 // Destroyed once one cycle of the particle system has run.
                 Destroy(instantiate.gameObject, instantiate.main.duration);

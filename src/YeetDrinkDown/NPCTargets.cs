@@ -76,7 +76,7 @@ namespace YeetDrinkDown
 			
 			if (pointsPrefab)
 			{
-				var moveToObj = Instantiate(pointsPrefab, transform.position, Unity.Mathematics.quaternion.identity);
+				var moveToObj = Instantiate(pointsPrefab, transform.position, Quaternion.identity);
 				var playerObject = MetaGameManager.Instance.PlayerObjects[interactorInfo.playerId];
 				// With a points prefab, score is added only once the prefab reaches the player,
 				// not at the hit.

@@ -1,10 +1,5 @@
 using System;
-using Rewired;
 using UnityEngine;
-using Rewired.UI.ControlMapper;
-using Utility.Interaction;
-using Utility.Manager;
-using Utility.Manager.Stats;
 
 namespace YeetDrinkDown
 {

@@ -200,15 +200,3 @@ namespace UnityEngine
         }
     }
 }
-
-namespace Unity.Mathematics
-{
-    /// <summary>
-    /// Stand-in for Unity.Mathematics' quaternion: only the identity, usable as a Quaternion.
-    /// </summary>
-    public struct quaternion
-    {
-        public static quaternion identity => new();
-        public static implicit operator UnityEngine.Quaternion(quaternion q) => UnityEngine.Quaternion.identity;
-    }
-}

@@ -70,13 +70,3 @@ namespace Rewired
         public bool enabled { get; set; } = true;
     }
 }
-
-namespace Rewired.UI.ControlMapper
-{
-    /// <summary>
-    /// Only the namespace is used (a using in PlayerSpawnConfig.cs).
-    /// </summary>
-    public class ControlMapper
-    {
-    }
-}

@@ -88,7 +88,7 @@ namespace Utility.Interaction
 
             if (pickupParticlePrefab)
             {
-                ParticleSystem pickupParticle = Instantiate(pickupParticlePrefab, transform.position, Unity.Mathematics.quaternion.identity);
+                ParticleSystem pickupParticle = Instantiate(pickupParticlePrefab, transform.position, Quaternion.identity);
                 pickupParticle.Play();
                 // The particle object removes itself after one cycle of its duration.
                 Destroy(pickupParticle.gameObject, pickupParticle.main.duration);
