@@ -17,9 +17,9 @@ public class ShowFinalWinner : MonoBehaviour
         _manager = MetaGameManager.Instance;
         // Highest score comes first. Item1 is the player index used for playerConfigs and the win
         // cue. An empty board throws below.
-        List<Tuple<int,float>> DESCENDINGORDERPLSBENICE = ScoreManager.Instance.MainScore.GetDescendingScoreBoard();
+        List<Tuple<int,float>> descendingScoreBoard = ScoreManager.Instance.MainScore.GetDescendingScoreBoard();
 
-        switch(DESCENDINGORDERPLSBENICE[0].Item1)
+        switch(descendingScoreBoard[0].Item1)
         {
             case 0:
                 AkSoundEngine.PostEvent("Win_p1", gameObject);
@@ -41,17 +41,17 @@ public class ShowFinalWinner : MonoBehaviour
 
         // pictures and texts need at least as many entries as the board. Only the first entry gets
         // the happy face, even on a tie.
-        for (int i = 0; i < DESCENDINGORDERPLSBENICE.Count; i++)
+        for (int i = 0; i < descendingScoreBoard.Count; i++)
         {
             if(i == 0)
             {
-                pictures[i].sprite = _manager.GameSettings.playerConfigs[DESCENDINGORDERPLSBENICE[i].Item1].happyFace;
+                pictures[i].sprite = _manager.GameSettings.playerConfigs[descendingScoreBoard[i].Item1].happyFace;
             }
             else
             {
-                pictures[i].sprite = _manager.GameSettings.playerConfigs[DESCENDINGORDERPLSBENICE[i].Item1].sadFace;
+                pictures[i].sprite = _manager.GameSettings.playerConfigs[descendingScoreBoard[i].Item1].sadFace;
             }
-            texts[i].text = _manager.GameSettings.playerConfigs[DESCENDINGORDERPLSBENICE[i].Item1].playerName;
+            texts[i].text = _manager.GameSettings.playerConfigs[descendingScoreBoard[i].Item1].playerName;
         }
     }   
 }

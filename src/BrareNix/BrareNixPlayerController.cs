@@ -73,10 +73,10 @@ namespace BrareNix
             {
                 stunEffect.SetActive(false);
 
-                var vector = new Vector3(_player.GetAxis("MoveHorizontal"), 0,
+                var movement = new Vector3(_player.GetAxis("MoveHorizontal"), 0,
                     _player.GetAxis("MoveVertical"));
-                _characterController.Move(vector * (Time.deltaTime * _speed));
-                if (vector != Vector3.zero) gameObject.transform.forward = vector;
+                _characterController.Move(movement * (Time.deltaTime * _speed));
+                if (movement != Vector3.zero) gameObject.transform.forward = movement;
             }
 
             // Decays the push each frame; at 60 fps it keeps about 92% (1 - 5/60) per frame.

@@ -11,11 +11,11 @@ namespace BrareNix
         {
             if (eatParticlePrefab)
             {
-                var instantiate =
+                var eatParticles =
                     Instantiate(eatParticlePrefab, transform.position, Quaternion.identity);
-                instantiate.Play();
+                eatParticles.Play();
                 // Destroyed once one cycle of the particle system has run.
-                Destroy(instantiate.gameObject, instantiate.main.duration);
+                Destroy(eatParticles.gameObject, eatParticles.main.duration);
             }
             // Hides the food but leaves it in the container until the next display change removes
             // it.

@@ -58,14 +58,14 @@ namespace BrareNix
                 Destroy(child.gameObject);
             }
 
-            var instantiate = Instantiate(_stats.CurrentHeldFoodDisplay, heldFoodContainer.transform);
-            var flashUp = instantiate.GetComponentInChildren<FlashUp>();
+            var foodDisplay = Instantiate(_stats.CurrentHeldFoodDisplay, heldFoodContainer.transform);
+            var flashUp = foodDisplay.GetComponentInChildren<FlashUp>();
             if (flashUp)
             {
                 flashUp.CallColorFlash(_playerConfig.playerColor);
             }
 
-            instantiate.transform.SetParent(heldFoodContainer.transform);
+            foodDisplay.transform.SetParent(heldFoodContainer.transform);
             SpawnParticles();
         }
 
@@ -77,11 +77,11 @@ namespace BrareNix
         [ContextMenu("SpawnParticles")]
         private void SpawnParticles()
         {
-            var p = Instantiate(pickupEffect, heldFoodContainer.transform);
-            p.Play();
+            var effect = Instantiate(pickupEffect, heldFoodContainer.transform);
+            effect.Play();
             // The effect object is removed once the lifetime read from its graph property has
             // passed.
-            Destroy(p.gameObject, p.GetFloat(DurationPropertyName));
+            Destroy(effect.gameObject, effect.GetFloat(DurationPropertyName));
         }
 
         [ContextMenu("PerformEat")]

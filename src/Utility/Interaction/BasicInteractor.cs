@@ -104,10 +104,10 @@ namespace Utility.Interaction
             // target is ignored. The result is true if any one passes.
             if (type == InteractorType.MultiInteraction && _allAttackTargets.Count > 0)
             {
-                foreach(var attackTaget in _allAttackTargets)
+                foreach(var attackTarget in _allAttackTargets)
                 {
                     // The |= operator still calls every target after one succeeds.
-                    success |= CheckAndApplyInteraction(attackTaget);
+                    success |= CheckAndApplyInteraction(attackTarget);
                 }
             }
             else

@@ -77,10 +77,10 @@ namespace Utility.Interaction
                 // that copy onto the chair.
                 foreach (var chair in gameManager.GetCurrentlyActiveChairs())
                 {
-                    SpotLightController _spotLight = Instantiate(spotLight, transform);
-                    _spotLight.startActive = true;
+                    SpotLightController chairSpotLight = Instantiate(spotLight, transform);
+                    chairSpotLight.startActive = true;
 
-                    chair.SpotLight = _spotLight;
+                    chair.SpotLight = chairSpotLight;
                 }
 
                 spotLight.SetSpotLight(false);

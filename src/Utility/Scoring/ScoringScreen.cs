@@ -37,11 +37,11 @@ namespace Utility.Scoring
             // Animation
             for (var index = 0; index < scoreBoard.Count; index++)
             {
-                var tuple = scoreBoard[index];
-                var key = tuple.Item1;
+                var entry = scoreBoard[index];
+                var key = entry.Item1;
                 // Only the first scoreboard entry plays the pop sound and fires the done event
                 // that opens crowns.
-                StartCoroutine(CountUpAnimation(playerScoreTexts[key], (int)_mainScore.GetScore(key), (int)tuple.Item2, 1, index == 0));
+                StartCoroutine(CountUpAnimation(playerScoreTexts[key], (int)_mainScore.GetScore(key), (int)entry.Item2, 1, index == 0));
             }
             
             _sm.ResolveMiniGame(ScoreManager.ThreeToOnePoints, true);
