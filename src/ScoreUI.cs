@@ -41,7 +41,7 @@ public class ScoreUI : MonoBehaviour
             // The newest change takes over from an animation still running.
             StopAllCoroutines();
             _timer = 0;
-            StartCoroutine((AnimateScore(currentScore)));
+            StartCoroutine(AnimateScore(currentScore));
         }
     }
 

@@ -13,7 +13,7 @@ namespace BrareNix
         [SerializeField] private GameObject winnerBlock;
 
         private Vector3 _startSize = Vector3.zero;
-        private Vector3 _targetSize = new Vector3(1, 1, 1);
+        private Vector3 _targetSize = Vector3.one;
 
         private const float AnimationTime = 1f;
 

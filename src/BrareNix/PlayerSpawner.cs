@@ -65,7 +65,7 @@ namespace BrareNix
         private static void ResetStats(BrareNixPlayerController brareNixPlayer)
         {
             var brareNixPlayerGameObject = brareNixPlayer.gameObject;
-            brareNixPlayerGameObject.gameObject.SetActive(true);
+            brareNixPlayerGameObject.SetActive(true);
             brareNixPlayerGameObject.GetComponent<PlayerFoodController>().DisableSprite();
             var stats = StatsManager.Instance.GetPlayerStats<BrareNixPlayerStats>(brareNixPlayer.playerID);
             stats.hasFood = false;

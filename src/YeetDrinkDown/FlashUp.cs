@@ -7,7 +7,7 @@ namespace YeetDrinkDown
     /// </summary>
     public class FlashUp : MonoBehaviour
     {
-        [ColorUsageAttribute(true, true)] 
+        [ColorUsage(true, true)] 
         [SerializeField] private Color flashColor = Color.white;
         [SerializeField] private float flashTime = 1f;
         [SerializeField] private AnimationCurve flashSpeedCurve;

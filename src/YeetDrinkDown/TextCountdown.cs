@@ -42,10 +42,10 @@ namespace YeetDrinkDown
             AkSoundEngine.PostEvent(audioEventName, gameObject);
             foreach (var countdownConfig in countdownConfigs)
             {
-                text.rectTransform.localScale = new Vector3(0, 0, 0);
+                text.rectTransform.localScale = Vector3.zero;
                 text.text = countdownConfig.displayText;
 
-                LeanTween.scale(text.rectTransform, new Vector3(1,1,1), countdownConfig.duration).setEase(LeanTweenType.easeOutElastic);
+                LeanTween.scale(text.rectTransform, Vector3.one, countdownConfig.duration).setEase(LeanTweenType.easeOutElastic);
 
                 // The wait equals the tween length, so each pop finishes before the next text; an
                 // empty list hides the parent at once.

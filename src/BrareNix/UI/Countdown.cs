@@ -39,16 +39,16 @@ namespace BrareNix.UI
             // seconds in all.
             for (var i = countFrom; i > 0; i--)
             {
-                text.rectTransform.localScale = new Vector3(0, 0, 0);
+                text.rectTransform.localScale = Vector3.zero;
                 text.text = i.ToString();
-                LeanTween.scale(text.rectTransform, new Vector3(1, 1, 1), countSpeed)
+                LeanTween.scale(text.rectTransform, Vector3.one, countSpeed)
                     .setEase(LeanTweenType.easeOutElastic);
                 yield return new WaitForSeconds(countSpeed);
             }
             
             text.text = "GO!";
-            text.rectTransform.localScale = new Vector3(0, 0, 0);
-            LeanTween.scale(text.rectTransform, new Vector3(1, 1, 1), countSpeed)
+            text.rectTransform.localScale = Vector3.zero;
+            LeanTween.scale(text.rectTransform, Vector3.one, countSpeed)
                 .setEase(LeanTweenType.easeOutElastic);
             yield return new WaitForSeconds(countSpeed);
             

@@ -43,7 +43,7 @@ namespace BrareNix.Utility
         Vector3 ComputePositionOffset(float a)
         {
             // Convert degree to radian
-            a *= 0.017453292f;
+            a *= Mathf.Deg2Rad;
 
             var offset = new Vector3(Mathf.Cos(a) * circleRadius, elevationOffset, Mathf.Sin(a) * circleRadius);
             // TransformVector applies the target's rotation and scale, so a target scaled by 2

@@ -80,11 +80,11 @@ namespace Utility.Scoring
                 {
                     AkSoundEngine.PostEvent("Element_PopUp", gameObject);
                 }
-                target.rectTransform.localScale = new Vector3(0, 0, 0);
+                target.rectTransform.localScale = Vector3.zero;
                 var countUpValue = startValue + i * stepSize;
                 target.text = countUpValue.ToString();
 
-                LeanTween.scale(target.rectTransform, new Vector3(1, 1, 1), AnimationPopSpeed).setEase(LeanTweenType.easeOutElastic);
+                LeanTween.scale(target.rectTransform, Vector3.one, AnimationPopSpeed).setEase(LeanTweenType.easeOutElastic);
 
                 yield return new WaitForSeconds(AnimationPopSpeed);
             }
